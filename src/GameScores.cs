@@ -85,7 +85,7 @@ public class GameScores : MonoBehaviour {
 		FailedMissionText.text = "0" + (Application.loadedLevel - 1);
 
 		// Reward is 50 per kill plus 80 per headshot, scaled by accuracy and rounded up; e.g. 10
-		// kills, 2 headshots at 50% gives 580 × 0.5 = 290. Failed and complete missions pay the
+		// kills, 2 headshots at 50% gives 660 × 0.5 = 330. Failed and complete missions pay the
 		// same way.
 		float cashU = kills * 50;
 		cashU += headshots * 80;

@@ -125,6 +125,7 @@ public class LevelController : MonoBehaviour
         if (NextLevelIndex != -1)
         {
             envRefrence = GameObject.Find("Env");
+            DontDestroyOnLoad(envRefrence);
             envRefrence.transform.GetChild(0).gameObject.SetActive(true);
             LevelWasLoaded(NextLevelIndex);
             loadingSlider.transform.parent.parent.gameObject.SetActive(true);

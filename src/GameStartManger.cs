@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameStartManger : MonoBehaviour
+{
+    public static bool sniperShowEnd;
+}

@@ -1,0 +1,1 @@
+public enum GameStatus { defaultStatus, Playing, Pause, Resume, Restart, Failed, Clear, Delay }

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class Instruction
+{
+    public string instructionID;
+}

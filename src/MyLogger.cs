@@ -1,0 +1,4 @@
+public class MyLogger
+{
+    public static string log;
+}
