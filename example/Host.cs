@@ -45,7 +45,7 @@ public partial class Host
                     break;
                 case "key": Engine.Press((KeyCode)System.Enum.Parse(typeof(KeyCode), w[1], true)); break;
                 case "pad":
-                    if (w[1] == "none") Engine.PlugJoysticks(); else Engine.PlugJoysticks(string.Join(" ", w.Skip(1)));
+                    if (w[1] == "none") Engine.PlugJoysticks(""); else Engine.PlugJoysticks(string.Join(" ", w.Skip(1)));
                     break;
                 case "move":
                     GameObject p = GameObject.FindGameObjectWithTag("Player");
