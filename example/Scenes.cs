@@ -136,7 +136,7 @@ public partial class Host
         GameObject pl = Go("Player");
         pl.tag = "Player";
         pl.AddComponent<Collider>();
-        pl.AddComponent<InputControl>();
+        pl.AddComponent<InputControl>().lockControls = true; // locked during the intro
         FPSPlayer fp = pl.AddComponent<FPSPlayer>();
         fp.hitPoints = fp.maximumHitPoints = 100;
         FPSRigidBodyWalker walker = pl.AddComponent<FPSRigidBodyWalker>();
