@@ -4,7 +4,7 @@ public class EnemyAttack : MonoBehaviour
 {
     public float damage = 10f;
     public int clipSize = 5;
-    public float reloadTime = 3f;
+    public float reloadTime = 2.5f;
     public bool reloading;
 
     private int shots;
