@@ -15,7 +15,7 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
     }
 
-    public enum KeyCode { None, Escape, Mouse0, Mouse1, Space, Return, Tab }
+    public enum KeyCode { None, Escape, Mouse0 }
 
     public static class Input
     {
@@ -23,7 +23,7 @@ namespace UnityEngine
         public static string[] GetJoystickNames() { return Engine.joysticks.ToArray(); }
     }
 
-    public enum RuntimePlatform { WindowsEditor, LinuxPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { WindowsEditor, LinuxPlayer }
 
     public static class Application
     {
