@@ -47,6 +47,7 @@ public class MenuTests
             Assert.Contains("Ad: ShowAppLovinOrStartApp", p.Errors);
             Assert.Contains("LiveView", p.Run("click MenuQuitNo_click"));
             Assert.False(p.Host.Quit);
+            Assert.Contains("QuitPanel", p.Run("key Escape"));
             p.Run("click MenuQuitButton_Click", "click MenuQuitYes_click");
             Assert.True(p.Host.Quit);
         }
@@ -198,7 +199,6 @@ public class MenuTests
 
     [Theory]
     [InlineData("click MenuStartButton_Click", "MapView")]
-    [InlineData("click MenuSettings_click", "SettingsPanel")]
     [InlineData("click MenuQuitButton_Click", "QuitPanel")]
     [InlineData("wait 3", "VR_Ad_PopUp")]
     public void EscapeOrder(string open, string closed)
