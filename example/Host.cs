@@ -30,7 +30,7 @@ public partial class Host
     public string Run(string line)
     {
         string[] w = line.Trim().Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0 || w[0].StartsWith("#")) return "";
+        if (w.Length == 0) return "";
         try
         {
             switch (w[0])

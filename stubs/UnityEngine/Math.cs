@@ -90,7 +90,6 @@ namespace UnityEngine
                 const double d = 180 / Math.PI;
                 return new Vector3(Wrap(Math.Asin(Math.Clamp(-m12, -1f, 1f)) * d), Wrap(Math.Atan2(m02, m22) * d), Wrap(Math.Atan2(m10, m11) * d));
             }
-            set { this = Euler(value.x, value.y, value.z); }
         }
 
         static float Wrap(double a) { return (float)((a % 360 + 360) % 360); }
@@ -190,11 +189,6 @@ namespace UnityEngine
         public static Color black { get { return new Color(0, 0, 0); } }
         public static Color white { get { return new Color(1, 1, 1); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:0.000}, {1:0.000}, {2:0.000}, {3:0.000})", r, g, b, a);
-        }
     }
 
     public struct LayerMask
