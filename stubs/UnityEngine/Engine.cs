@@ -152,7 +152,7 @@ namespace UnityEngine
         /// <summary>Components of type T on live objects in an active hierarchy.</summary>
         internal static IEnumerable<T> Active<T>()
         {
-            return objects.ToList().Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
+            return objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
         }
 
         static bool Live(MonoBehaviour s) { return s && s.gameObject.activeInHierarchy; }
