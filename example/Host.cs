@@ -52,6 +52,7 @@ public partial class Host
                     if (!p) return "no player";
                     p.transform.position = new Vector3(float.Parse(w[1], C), float.Parse(w[2], C), float.Parse(w[3], C));
                     break;
+                case "set": Set(w[1], w[2], w.Length > 3 ? w[3] : null); break;
                 default: return "unknown command " + w[0];
             }
         }
@@ -81,6 +82,17 @@ public partial class Host
             return "";
         }
         return "no button " + name;
+    }
+
+    /// <summary>What the FPS kit sets from input: a public field, static, or on the named (else first active) object.</summary>
+    static void Set(string name, string value, string obj)
+    {
+        string[] n = name.Split('.');
+        System.Type t = typeof(GUIEvents).Assembly.GetType(n[0]) ?? throw new System.ArgumentException(n[0]);
+        FieldInfo f = t.GetField(n[1]) ?? throw new System.ArgumentException(n[1]);
+        object target = f.IsStatic ? null : Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(m =>
+            t.IsInstanceOfType(m) && (obj == null || m.name == obj)) ?? throw new System.ArgumentException(name);
+        f.SetValue(target, Convert(value, f.FieldType));
     }
 
     static object Convert(string s, System.Type t)
@@ -135,6 +147,7 @@ public partial class Host
         if (b && !b.interactable) sb.Append(" off");
         Image i = g.GetComponent<Image>();
         if (i && i.sprite) sb.Append(" [").Append(i.sprite.name).Append(']');
+        if (i && (i.color.r != 1 || i.color.g != 1 || i.color.b != 1)) sb.AppendFormat(C, " ({0:0.00}, {1:0.00}, {2:0.00})", i.color.r, i.color.g, i.color.b);
         sb.Append('\n');
         for (int k = 0; k < g.transform.childCount; k++) Tree(sb, g.transform.GetChild(k).gameObject, depth + 1);
     }
