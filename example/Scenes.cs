@@ -234,7 +234,9 @@ public partial class Host
         lr.Wireless = Go("Wireless", null, 1, 0, -3);
 
         // HQ radio and the sniper camera.
-        GHQCommunication ghq = Go("GHQ", Go("Radio").transform).AddComponent<GHQCommunication>();
+        GameObject radio = Go("Radio");
+        radio.AddComponent<InstructionsManager>().instructionText = Txt("Instruction", c, "", false);
+        GHQCommunication ghq = Go("GHQ", radio.transform).AddComponent<GHQCommunication>();
         ghq.ground_instructions = new[] { new Instruction { instructionID = "go_north" }, new Instruction { instructionID = "enemy_ahead" } };
         ghq.heli_instructions = new[] { new Instruction { instructionID = "heli_coming" } };
         ghq.skip = Btn("Skip", c, false).gameObject;

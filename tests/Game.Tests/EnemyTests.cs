@@ -1,16 +1,8 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class EnemyTests
 {
-    public class Recorder : MonoBehaviour
-    {
-        public List<string> calls = new List<string>();
-        void ShowInstruction(string id) { calls.Add(id); }
-        void GamePaused(bool paused) { calls.Add("paused " + paused); }
-    }
-
     static Vector3 Pos(string name) { return GameObject.Find(name).transform.position; }
     static EnemyAI AI(string name) { return GameObject.Find(name).GetComponent<EnemyAI>(); }
     static bool Near(string enemy, string cover) { return Vector3.Distance(Pos(enemy), Pos(cover)) <= 2.5f; }
@@ -151,11 +143,10 @@ public class EnemyTests
         using (Play p = new Play())
         {
             p.Level(1);
-            Recorder r = GameObject.Find("Radio").AddComponent<Recorder>();
             Camera sniper = GameObject.Find("SniperCamera").GetComponent<Camera>();
             Animator anim = sniper.GetComponent<Animator>();
             string s = p.Run("send GHQ UpdateGroundInstructionQueue", "send GHQ UpdateHeliInstructionQueue");
-            Assert.Equal(new[] { "go_north", "enemy_ahead", "heli_coming" }, r.calls);
+            Assert.Contains("Instruction \"go_north\"", s);
             Assert.Contains("Skip", s);
             Assert.True(sniper.enabled);
             p.Run("wait 27.5");
@@ -165,13 +156,28 @@ public class EnemyTests
             Assert.False(anim.GetBool("sniperShow"));
             p.Run("wait 1");
             Assert.True(anim.GetBool("sniperShow"));
-            r.calls.Clear();
-            p.Run("click Pause");
-            Assert.Equal(new[] { "paused True" }, r.calls);
             InputControl.instance.lockControls = true;
             p.Run("send GHQ UnLockControls");
             Assert.False(InputControl.instance.lockControls);
             Assert.DoesNotContain("Exception", p.Errors);
+        }
+    }
+
+    [Fact]
+    public void InstructionsQueuePauseAndStop()
+    {
+        using (Play p = new Play())
+        {
+            p.Level(1);
+            p.Run("send GHQ UpdateGroundInstructionQueue", "send GHQ UpdateHeliInstructionQueue");
+            Assert.Contains("Instruction \"enemy_ahead\"", p.Run("wait 3"));
+            Assert.DoesNotContain("Instruction", p.Run("click Pause", "wait 5"));
+            Assert.Contains("Instruction \"enemy_ahead\"", p.Run("click Resume"));
+            Assert.Contains("Instruction \"heli_coming\"", p.Run("wait 3"));
+            Assert.DoesNotContain("Instruction", p.Run("wait 3"));
+            p.Run("send GHQ UpdateGroundInstructionQueue");
+            Assert.DoesNotContain("Instruction", p.Run("click Skip"));
+            Assert.DoesNotContain("Instruction", p.Run("wait 4"));
         }
     }
 
