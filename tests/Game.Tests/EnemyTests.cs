@@ -74,9 +74,7 @@ public class EnemyTests
         using (Play p = new Play())
         {
             p.Level(2, 1);
-            GameScores.instance.kills = 3;
-            GameScores.instance.headshots = 1;
-            string s = p.Run("move 0 0 80", "wait 1");
+            string s = p.Run("set GameScores.kills 3", "set GameScores.headshots 1", "move 0 0 80", "wait 1");
             Assert.Contains("status defaultStatus", s);
             Assert.DoesNotContain("Enemy", s);
             Assert.True(GameObject.Find("Heli") && GameObject.Find("RunningSoldier"));
@@ -104,14 +102,13 @@ public class EnemyTests
         using (Play p = new Play())
         {
             p.Level(3);
-            GameScores g = GameScores.instance;
-            g.fired = 10; g.hits = 5; g.kills = 10; g.headshots = 2;
-            string s = p.Run("send Player ApplyDamage 1095", "move 0 0 25", "wait 3");
+            string s = p.Run("set GameScores.fired 10", "set GameScores.hits 5", "set GameScores.kills 10", "set GameScores.headshots 2",
+                "send Player ApplyDamage 1095", "move 0 0 25", "wait 3");
             Assert.Contains("status Failed", s);
             Assert.DoesNotContain("FailedDialog", s);
             s = p.Run("wait 3");
             Assert.Contains("FailedDialog\n    Kills \"10\"\n    Headshots \"2\"\n    Accuracy \"50%\"\n    Time \"00:04\"\n    Mission \"03\"", s);
-            Assert.Equal(830, g.cash);
+            Assert.Equal(830, GameScores.instance.cash);
         }
     }
 

@@ -103,20 +103,15 @@ public class LevelTests
         using (Play p = new Play())
         {
             p.Level(2);
-            PlayerWeapons pw = GameObject.FindGameObjectWithTag("gun").GetComponent<PlayerWeapons>();
-            pw.weaponOrder[2].GetComponent<WeaponBehavior>().bulletsLeft = 15;
-            string s = p.Run("wait 0.4");
+            string s = p.Run("set WeaponBehavior.bulletsLeft 15 rifle", "wait 0.4");
             Assert.Contains("Ammo \"15/90\"", s);
             Assert.Contains("ReloadBar 0.50", s);
             Assert.Contains("Weapon [rifle]", s);
             Assert.Contains("Crouch", s);
             Assert.DoesNotContain("TapToPick", s);
             Assert.DoesNotContain("BombButton", s);
-            pw.currentWeapon = 1;
-            InputControl.instance.GetComponent<FPSRigidBodyWalker>().crouched = true;
-            InputControl.isPickable = true;
-            DrinkPickup.canPlaceBomb = true;
-            s = p.Run("wait 0.4");
+            s = p.Run("set PlayerWeapons.currentWeapon 1", "set FPSRigidBodyWalker.crouched true",
+                "set InputControl.isPickable true", "set DrinkPickup.canPlaceBomb true", "wait 0.4");
             Assert.Contains("Zoom off", s);
             Assert.Contains("Reload off", s);
             Assert.Contains("Ammo \"\"", s);
@@ -125,9 +120,7 @@ public class LevelTests
             Assert.DoesNotContain("Crouch", s);
             Assert.Contains("TapToPick", s);
             Assert.Contains("BombButton", s);
-            pw.currentWeapon = 0;
-            GUIEvents.SwitchGamePadOn = true;
-            s = p.Run("pad Gamepad", "wait 0.4");
+            s = p.Run("set PlayerWeapons.currentWeapon 0", "set GUIEvents.SwitchGamePadOn true", "pad Gamepad", "wait 0.4");
             Assert.Contains("Weapon [knife]", s);
             Assert.Contains("PadPick \"Press A to pick up\"", s);
             Assert.DoesNotContain("TapToPick", s);
@@ -215,8 +208,7 @@ public class LevelTests
         using (Play p = new Play())
         {
             p.Level(2);
-            DrinkPickup.canPlaceBomb = true;
-            string s = p.Run("move 4 0 4", "wait 0.4", "click placeBomb", "wait 0.4");
+            string s = p.Run("set DrinkPickup.canPlaceBomb true", "move 4 0 4", "wait 0.4", "click placeBomb", "wait 0.4");
             Assert.Equal(new Vector3(4, 0, 4), At("Bomb"));
             Assert.Contains("Timer \"02:00\"", s);
             Assert.DoesNotContain("BombButton", s);
