@@ -41,7 +41,7 @@ public partial class Host
                 case "send":
                     GameObject go = GameObject.Find(w[1]);
                     if (!go) return "no object " + w[1];
-                    if (w.Length > 3) go.SendMessage(w[2], Value(w[3])); else go.SendMessage(w[2]);
+                    go.SendMessage(w[2], w.Length > 3 ? w[3] : null);
                     break;
                 case "key": Engine.Press((KeyCode)System.Enum.Parse(typeof(KeyCode), w[1], true)); break;
                 case "pad":
@@ -103,13 +103,6 @@ public partial class Host
         return s;
     }
 
-    static object Value(string s)
-    {
-        if (bool.TryParse(s, out bool b)) return b;
-        if (float.TryParse(s, NumberStyles.Float, C, out float f)) return f;
-        return s;
-    }
-
     /// <summary>The screen: scene line, the Canvas and loading UI, the player, the enemies.</summary>
     public string Show()
     {
@@ -120,7 +113,7 @@ public partial class Host
         Tree(sb, GameObject.Find("Canvas"), 0);
         Tree(sb, GameObject.Find("Loading"), 0);
         GameObject p = GameObject.FindGameObjectWithTag("Player");
-        if (p) sb.AppendFormat(C, "player hp {0} at {1}\n", p.GetComponent<FPSPlayer>().hitPoints, V(p.transform.position));
+        if (p) sb.AppendFormat(C, "player hp {0} at {1}\n", p.GetComponent<FPSPlayer>().hitPoints, p.transform.position);
         GameObject en = GameObject.Find("Enemies");
         for (int i = 0; en && i < en.transform.childCount; i++)
         {
@@ -128,12 +121,10 @@ public partial class Host
             if (!e.activeInHierarchy) continue;
             Animator a = e.GetComponent<Animator>();
             string state = new[] { "idle", "walk", "run" }.FirstOrDefault(s => a && a.GetBool(s)) ?? "-";
-            sb.AppendFormat("{0} at {1} {2}\n", e.name, V(e.transform.position), state);
+            sb.AppendFormat("{0} at {1} {2}\n", e.name, e.transform.position, state);
         }
         return sb.ToString().TrimEnd('\n');
     }
-
-    static string V(Vector3 v) => string.Format(C, "({0:0.0}, {1:0.0}, {2:0.0})", v.x, v.y, v.z);
 
     static void Tree(StringBuilder sb, GameObject g, int depth)
     {
