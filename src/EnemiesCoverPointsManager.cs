@@ -35,10 +35,10 @@ public class EnemiesCoverPointsManager : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Scans one point per frame and publishes the result in selectedPoint, which stays null until
-	/// the scan ends. Callers poll it.
+	/// Scans one point per frame and hands the result to found when the scan ends; selectedPoint
+	/// keeps the last result and is null while a scan runs.
 	/// </summary>
-	public IEnumerator GetClosestCoverPoint(Vector3 pos) {
+	public IEnumerator GetClosestCoverPoint(Vector3 pos, System.Action<CoverPoint> found) {
 		selectedPoint = null;
 		CoverPoint temp = null;
 		foreach(CoverPoint point in allPoints) {
@@ -59,13 +59,15 @@ public class EnemiesCoverPointsManager : MonoBehaviour {
 		}	
 		if(temp == null)
         {
-            // When every point is taken, the scan restarts and selectedPoint stays null, so
-            // waiting callers keep waiting.
-            StartCoroutine(GetClosestCoverPoint(pos));
+            // When every point is taken, the scan restarts a frame later and found is not called,
+            // so waiting callers keep waiting.
+            yield return null;
+            StartCoroutine(GetClosestCoverPoint(pos, found));
 		} else {
 			selectedPoint = temp;
 			selectedPoint.occupied = true;
             selectedPoint.Parent.GetComponent<LookAtTarget>().enabled = true;
+            found(selectedPoint);
 		}
 	}
 }

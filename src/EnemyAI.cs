@@ -29,7 +29,7 @@ public class EnemyAI : MonoBehaviour
     //patrol
     public bool patrol = false;
 
-    public LayerMask mask = 9; // for other enemies...
+    public LayerMask mask = 1 << 9; // for other enemies...
     public GameObject[] wayPoints;
 
     //private
@@ -244,8 +244,7 @@ public class EnemyAI : MonoBehaviour
             if (e != null)
             {
 
-                // mask is a bit pattern, not a layer number, so layer 9 is checked here
-                // explicitly.
+                // Only colliders on the enemies' layer 9 are alerted, whatever the mask holds.
                 if (e.gameObject.layer == 9)
                 {
 
@@ -279,7 +278,8 @@ public class EnemyAI : MonoBehaviour
         if (navMeshAgent.velocity.magnitude < 1f) // we stoped  
         {
 
-            navMeshAgent.Stop(true);
+            if (navMeshAgent.enabled)
+                navMeshAgent.Stop(true);
             anim.UpdateAnimation(AnimationType.idle);
 
             // While reloading, the enemy moves to the safe spot. On the first stopped tick after
@@ -316,14 +316,14 @@ public class EnemyAI : MonoBehaviour
 	private IEnumerator UpdateCoverPoint()
     {
 
-        StartCoroutine(EnemiesCoverPointsManager.instance.GetClosestCoverPoint(Player.position));
-		// Waits until the manager publishes a point. The manager resets selectedPoint to null at
-		// the start of each scan.
-		while(EnemiesCoverPointsManager.instance.selectedPoint == null) {
+        CoverPoint found = null;
+        StartCoroutine(EnemiesCoverPointsManager.instance.GetClosestCoverPoint(Player.position, p => found = p));
+		// Waits until the manager hands this enemy its own point.
+		while(found == null) {
 			yield return new WaitForSeconds (0.02f);
 		}
 
-		coverPoint = EnemiesCoverPointsManager.instance.selectedPoint;
+		coverPoint = found;
 
         HideUnderCover();
 	}
@@ -335,7 +335,7 @@ public class EnemyAI : MonoBehaviour
         HideUnderCover();
         yield return new WaitForSeconds(1f);
 
-        wasReloading = enemyAttack.reloading;
+        wasReloading |= enemyAttack.reloading;
 
     }
 	

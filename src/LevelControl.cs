@@ -565,14 +565,14 @@ public class LevelControl : MonoBehaviour
 	/// <param name="pause">If set to <c>true</c> pause.</param>
 	public void PauseTimeScaleToggle(bool pause)
 	{
-	    // Time is frozen only when it is running. pausedTime keeps the last non-zero scale so
-	    // unpausing restores it, falling back to 1.
+	    // A pause freezes time and a second pause keeps it frozen. pausedTime keeps the last
+	    // non-zero scale so unpausing restores it, falling back to 1.
 	    if (GHQCommunication.instance)
 	    {
             GHQCommunication.instance.PauseGHQ(pause);
         }
 	    
-		if (Time.timeScale > 0f && pause)
+		if (pause)
 		{
 			if (Time.timeScale > 0f)
 				pausedTime = Time.timeScale;
@@ -591,12 +591,12 @@ public class LevelControl : MonoBehaviour
 			
 		}
     }
-    void OnApplicationPauses(bool pauseStatus)
+    void OnApplicationPause(bool pauseStatus)
 	{
 
-        // The editor on Windows is excluded, so losing focus while testing does not pause the
-        // game.
-        if (pauseStatus && (!HealthRecoveryDialog.activeInHierarchy ) && !CoinsDialog.activeInHierarchy && Application.platform != RuntimePlatform.WindowsEditor)
+        // Only live play pauses. The editor on Windows is excluded, so losing focus while testing
+        // does not pause the game.
+        if (pauseStatus && (gameStatus == GameStatus.Playing || gameStatus == GameStatus.Resume) && (!HealthRecoveryDialog.activeInHierarchy ) && !CoinsDialog.activeInHierarchy && Application.platform != RuntimePlatform.WindowsEditor)
         {
 			GameStatusChange(GameStatus.Pause);
 		}

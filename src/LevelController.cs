@@ -36,10 +36,15 @@ public class LevelController : MonoBehaviour
 
     /// <summary>
     /// The loader and the loading UI two levels above the slider survive scene changes, so one
-    /// loader serves every load.
+    /// loader serves every load; a reloaded loader scene replaces the kept pair.
     /// </summary>
     private void Awake()
     {
+        if (instance)
+        {
+            Destroy(instance.loadingSlider.transform.parent.parent.gameObject);
+            Destroy(instance.gameObject);
+        }
         instance = this;
         DontDestroyOnLoad(gameObject);
         DontDestroyOnLoad(loadingSlider.transform.parent.parent.gameObject);
@@ -93,11 +98,11 @@ public class LevelController : MonoBehaviour
                 // half.
                 if (isEnvLevel == true)
                 {
-                    loadingSlider.value = Mathf.Clamp(loadingObj.progress, 0.0f, 0.5f);
+                    loadingSlider.value = loadingObj.progress * 0.5f;
                 }
                 else
                 {
-                    loadingSlider.value = Mathf.Clamp(loadingObj.progress, 0.5f, 1.0f);
+                    loadingSlider.value = 0.5f + loadingObj.progress * 0.5f;
                 }
                 
             }

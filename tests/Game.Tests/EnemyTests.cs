@@ -24,10 +24,10 @@ public class EnemyTests
             Assert.Equal(180, GameObject.Find("Enemy1").transform.eulerAngles.y, 1);
             s = p.Run("move 0 0 25", "wait 3");
             Assert.Contains("Enemy2 at (0.0, 0.0, 35.0) run", s);
-            s = p.Run("wait 10");
-            Assert.Contains("Enemy1 at (-7.0, 0.0, 25.0)", s);
+            s = p.Run("wait 7");
+            Assert.Contains("Enemy1 at (0.0, 0.0, 30.0)", s);
             Assert.True(GameObject.Find("Enemy1").GetComponent<EnemyAttack>().reloading);
-            Assert.Contains("Enemy1 at (-4.0, 0.0, 25.0)", p.Run("wait 4"));
+            Assert.Contains("Enemy1 at (0.0, 0.0, 27.0)", p.Run("wait 5"));
             Assert.True(InputControl.instance.GetComponent<FPSPlayer>().hitPoints < 1000);
             Assert.DoesNotContain("Exception", p.Errors);
         }
@@ -208,6 +208,33 @@ public class EnemyTests
             cp[2].occupied = false;
             Assert.Contains("Enemy1 at (7.0, 0.0, 25.0)", p.Run("wait 8"));
             Assert.True(cp[2].occupied);
+        }
+    }
+
+    [Fact]
+    public void CoverPointFreedGoesToOneWaitingEnemy()
+    {
+        using (Play p = new Play())
+        {
+            p.Level(1);
+            CoverPoint[] cp = EnemiesCoverPointsManager.instance.allPoints;
+            foreach (CoverPoint c in cp) c.occupied = true;
+            p.Run("move 0 0 25", "wait 12");
+            cp[2].occupied = false;
+            p.Run("wait 8");
+            Assert.Single(new[] { "Enemy1", "Enemy2", "Enemy3" }, e => Near(e, "Cover3"));
+        }
+    }
+
+    [Fact]
+    public void NoCoverPoints()
+    {
+        using (Play p = new Play())
+        {
+            p.Level(1);
+            EnemiesCoverPointsManager.instance.allPoints = new CoverPoint[0];
+            Assert.Contains("Enemy2 at (0.0, 0.0, 35.0)", p.Run("move 0 0 25", "wait 6"));
+            Assert.DoesNotContain("Exception", p.Errors);
         }
     }
 

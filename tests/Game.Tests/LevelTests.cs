@@ -41,6 +41,9 @@ public class LevelTests
             Assert.Contains("status Pause timeScale 0", p.Run("key Escape"));
             Assert.Contains("HUD", p.Run("key Escape"));
             Assert.Equal(GameStatus.Resume, LevelControl.instance.gameStatus);
+            // Sent to the background during play, the game pauses; a second freezing dialog keeps time frozen.
+            Assert.Contains("status Pause timeScale 0", p.Run("send GameManager OnApplicationPause true"));
+            Assert.Contains("timeScale 0", p.Run("click WatchVideoDialog"));
         }
     }
 
