@@ -69,7 +69,7 @@ public class GUIUpdatePlayMode : MonoBehaviour {
     IEnumerator UpdateGUI () {
 		isRunning = true;
 		while (true) {
-			btn_climb.transform.gameObject.SetActive (CameraClimber.canClimb);
+			btn_climb.gameObject.SetActive (CameraClimber.canClimb);
 			if (GUIEvents.SwitchGamePadOn) {
 				if (!PlayerControlsSwitch.isGamePadStatus) {
 					if (!Application.loadedLevelName.Equals ("menu")) {
@@ -101,7 +101,7 @@ public class GUIUpdatePlayMode : MonoBehaviour {
 				}
 				// Reload fill is remaining over clip size, e.g. 15 of 30 gives 0.5; a
 				// bulletsToReload of 0 would yield infinity or NaN.
-				sldr_reload.value = (float)wb.bulletsLeft / (float)wb.bulletsToReload;
+				sldr_reload.value = (float)wb.bulletsLeft / wb.bulletsToReload;
 				currentWeapon.sprite = Guns [playerWeapons.currentWeapon - 1];
 			} else {
 				currentWeapon.sprite = Guns [Guns.Length - 1];

@@ -64,7 +64,7 @@ public class GameEndSceneManager : MonoBehaviour
     {
 		sceneCamera.GetComponent<GUILayer> ().enabled = true;
 		GameObject go = (GameObject)Instantiate (fadeObj, new Vector3 (0.5f, 0.5f, 0), Quaternion.identity);
-		go.GetComponent<LevelLoadFade> ().GetComponent<LevelLoadFade> ().FadeAndLoadLevel (Color.black, 2, false);
+		go.GetComponent<LevelLoadFade> ().FadeAndLoadLevel (Color.black, 2, false);
 		Invoke ("ChangeToFollowMode", 3);
 	}
 

@@ -248,11 +248,11 @@ public class LevelController : MonoBehaviour
     {
         if (pause == true)
         {
-            Screen.sleepTimeout = System.Convert.ToInt32(SleepTimeout.SystemSetting);
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
         }
         else
         {
-            Screen.sleepTimeout = System.Convert.ToInt32(SleepTimeout.NeverSleep);
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
     }
 }
