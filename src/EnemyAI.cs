@@ -445,7 +445,7 @@ public class EnemyAI : MonoBehaviour
         if (Vector3.Distance(wayPoints[index].transform.position, new Vector3(transform.position.x,wayPoints[index].transform.position.y,transform.position.z)) < 0.1f)
         {
             // Wraps back to the first waypoint after the last one.
-            index = (index += 1) % wayPoints.Length;
+            index = (index + 1) % wayPoints.Length;
         }
 
     }

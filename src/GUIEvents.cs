@@ -258,17 +258,10 @@ public class GUIEvents : MonoBehaviour
     /// </summary>
     public void WatchVideo()
     {
-		bool an = true;
         if (Application.platform == RuntimePlatform.WindowsEditor)
         {
             WatchVideoCompleted();
         }else
-        if (an)
-        {
-
-			VideoAd.instance.PlayUnityVideoAd(string.Empty);
-			StartCoroutine(CheckVideoStatus1());
-		}else
 		{
 			VideoAd.instance.PlayUnityVideoAd(string.Empty);
 			StartCoroutine(CheckVideoStatus1());

@@ -42,13 +42,13 @@ public class MenuGUIManager : MonoBehaviour
         instance = this;
 
 
-        bool a = MyAudioSettings.soundEffects == 1 ? true : false;
-        soundOff.SetActive(!a);
-        soundOn.SetActive(a);
+        bool on = MyAudioSettings.soundEffects == 1;
+        soundOff.SetActive(!on);
+        soundOn.SetActive(on);
 
-        a = MyAudioSettings.background == 1 ? true : false;
-        musicOff.SetActive(!a);
-        musicOn.SetActive(a);
+        on = MyAudioSettings.background == 1;
+        musicOff.SetActive(!on);
+        musicOn.SetActive(on);
 
         // A saved "Level" request from the level screen opens the map view straight away; the key
         // is then deleted so it is used once.
