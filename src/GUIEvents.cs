@@ -173,8 +173,8 @@ public class GUIEvents : MonoBehaviour
         PlaySound.Click.PlayButtonSound();
 
         // The interstitial is delayed 0.3 s so the click sound and menu transition start first;
-        // AdsCalller skips it when RemoveAds is saved.
-        Invoke("AdsCalller", 0.3f);
+        // AdsCaller skips it when RemoveAds is saved.
+        Invoke("AdsCaller", 0.3f);
         
         if (Application.loadedLevelName.Contains("My") && HeliCobra)
         {
@@ -390,7 +390,7 @@ public class GUIEvents : MonoBehaviour
         SocialNetworks.ShareURL("FPS Commando Adventure", "https://store.example/apps/details?id=com.example.commando");
     }
 
-    void AdsCalller()
+    void AdsCaller()
     {
         if (!PlayerPrefs.HasKey("RemoveAds"))
         {
@@ -400,7 +400,7 @@ public class GUIEvents : MonoBehaviour
 
     public void MenuStartButton_Click()
     {
-        Invoke("AdsCalller", 0.3f);
+        Invoke("AdsCaller", 0.3f);
         if (LoadingScreenTemp)
         {
             LoadingScreenTemp.SetActive(true);

@@ -87,10 +87,10 @@ public class GameScores : MonoBehaviour {
 		// Reward is 50 per kill plus 80 per headshot, scaled by accuracy and rounded up; e.g. 10
 		// kills, 2 headshots at 50% gives 660 × 0.5 = 330. Failed and complete missions pay the
 		// same way.
-		float cashU = kills * 50;
-		cashU += headshots * 80;
-		cashU *= (accuracy / 100);
-		cash += Mathf.Ceil (cashU);
+		float reward = kills * 50;
+		reward += headshots * 80;
+		reward *= (accuracy / 100);
+		cash += Mathf.Ceil (reward);
 	}
 
 	public void UpdateComplete ()
@@ -108,9 +108,9 @@ public class GameScores : MonoBehaviour {
 		CompletehTimeText.text = "" + LevelControl.instance.GetTimeString (Time.time - timeAtload);
 		CompleteMissionText.text = "0" + (Application.loadedLevel - 1);
 
-        float cashU = kills * 50;
-		cashU += headshots * 80;
-		cashU *= (accuracy / 100);
-		cash += Mathf.Ceil (cashU);
+        float reward = kills * 50;
+		reward += headshots * 80;
+		reward *= (accuracy / 100);
+		cash += Mathf.Ceil (reward);
 	}
 }

@@ -29,7 +29,7 @@ public class LevelControl : MonoBehaviour
     public GameObject CoinsDialog;
     public GameObject HealthRecoveryDialog;
 	
-	private float pausedTime;
+	private float pausedTimeScale;
 	private AsyncOperation level;
 	public static LevelControl instance = null;
 	
@@ -50,13 +50,13 @@ public class LevelControl : MonoBehaviour
 	{
 		// Remembers the scale the scene started at, so the first unpause restores it rather than
 		// assuming 1.
-		pausedTime = Time.timeScale;
+		pausedTimeScale = Time.timeScale;
 		
 		// The field is bumped past the starting value first, so gameStatus no longer equals the
 		// requested state when GameStatusChange runs.
-		GameStatus cashGameStatus = gameStatus;
+		GameStatus cachedGameStatus = gameStatus;
 	    gameStatus++;
-		GameStatusChange(cashGameStatus);
+		GameStatusChange(cachedGameStatus);
 
 	}
 
@@ -565,7 +565,7 @@ public class LevelControl : MonoBehaviour
 	/// <param name="pause">If set to <c>true</c> pause.</param>
 	public void PauseTimeScaleToggle(bool pause)
 	{
-	    // A pause freezes time and a second pause keeps it frozen. pausedTime keeps the last
+	    // A pause freezes time and a second pause keeps it frozen. pausedTimeScale keeps the last
 	    // non-zero scale so unpausing restores it, falling back to 1.
 	    if (GHQCommunication.instance)
 	    {
@@ -575,14 +575,14 @@ public class LevelControl : MonoBehaviour
 		if (pause)
 		{
 			if (Time.timeScale > 0f)
-				pausedTime = Time.timeScale;
+				pausedTimeScale = Time.timeScale;
 			Time.timeScale = 0f;
 		}
 		else
 		{
-		    if (pausedTime > 0f)
+		    if (pausedTimeScale > 0f)
 		    {
-                Time.timeScale = pausedTime;
+                Time.timeScale = pausedTimeScale;
             }
 		    else
             {
